@@ -48,13 +48,13 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
             base.OnPaint(pe);
         }
 
-        public enum EnumScale { 内接, 外接, p150, p200, p400 };
+        public enum EnumScale { 内接, 外接, p150, p200, p400, SCALE_100, SCALE_50, SCALE_25, SCALE_12, None };
 
         public void ScaleImage(EnumScale eScale)
         {
             s = GetScale(eScale);
 
-            if (eScale == EnumScale.内接 || eScale == EnumScale.外接) CalcSourceInOut(); else CalcSource();
+            if (eScale == EnumScale.p150 || eScale == EnumScale.p200 || eScale == EnumScale.p400) CalcSource(); else CalcSourceInOut();
             CalcDestination();
 
             Invalidate();
@@ -106,6 +106,11 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
                 case EnumScale.p150: scale = 1.5f; break;
                 case EnumScale.p200: scale = 2.00f; break;
                 case EnumScale.p400: scale = 4.00f; break;
+                case EnumScale.SCALE_100: scale = 1.00f; break;
+                case EnumScale.SCALE_50: scale = 0.50f; break;
+                case EnumScale.SCALE_25: scale = 0.25f; break;
+                case EnumScale.SCALE_12: scale = 0.125f; break;
+                case EnumScale.None: scale = 1.00f; break;
             }
             return scale;
         }

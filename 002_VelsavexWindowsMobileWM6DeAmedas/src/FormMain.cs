@@ -564,8 +564,8 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 			else if(eScale == PictureBoxWeb.EnumScale.SCALE_25)
 				eScale = PictureBoxWeb.EnumScale.SCALE_12;
 			else if(eScale == PictureBoxWeb.EnumScale.SCALE_12)
-				eScale = PictureBoxWeb.EnumScale.FIT;
-			else if(eScale == PictureBoxWeb.EnumScale.FIT)
+				eScale = PictureBoxWeb.EnumScale.内接;
+			else if(eScale == PictureBoxWeb.EnumScale.内接)
 				eScale = PictureBoxWeb.EnumScale.SCALE_100;
 
 			pictureBoxWeb1.ScaleImage(eScale);
