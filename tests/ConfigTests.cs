@@ -42,6 +42,12 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas.Tests
                 var read = new ConfigFile();
                 read.ReadConfigFile();
                 Assert.Equal(new object[] { "気温", "関東地方", true, 9m }, new object[] { read.TypeName, read.LocationName, read.Save, read.FontSize });
+
+                // The next start shows the saved type and region.
+                FormMain form = Ui.Start();
+                Assert.True(Ui.Item(form, "種類", "アメダス", "気温").Checked);
+                Assert.True(Ui.Item(form, "メニュー", "地方", "関東地方").Checked);
+                Assert.Matches(@"/jp/amedas/imgs/temp/206/\d{12}-00\.png$", Ui.Requests().Last());
             });
         }
 

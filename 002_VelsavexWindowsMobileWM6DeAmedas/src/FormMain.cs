@@ -339,7 +339,9 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 			currentDirectory = ConfigFile.GetCurrentDirectory();
 			CreateMenuForType();
 			CreateLocationMenu();
-			LoadConfig();
+			// Posted, so the first map loads once the window is made: Mono raises Load while the
+			// form's handle is still being created, when a worker's Invoke would not be marshalled.
+			BeginInvoke(new MethodInvoker(LoadConfig));
 
 			// Docking is set at run time so each list covers the whole client area when shown.
 			listViewEarthQuake.Dock = DockStyle.Fill;
@@ -661,8 +663,9 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 			list.GetInfo(mItem.UrlString);
 			listViewEarthQuake.Items.Clear();
 			// The previous font is disposed before it is replaced, so repeated refreshes don't
-			// pile up font handles.
-			if(listViewEarthQuake.Font != null)
+			// pile up font handles. Until the first refresh the list shows the form's shared
+			// font, which must stay.
+			if(listViewEarthQuake.Font != this.Font)
 				listViewEarthQuake.Font.Dispose();
 			listViewEarthQuake.Font = new Font(FontFamily.GenericMonospace ,(float)configFile.FontSize, FontStyle.Regular);
 			foreach(EarthQuake eq in list)
@@ -715,7 +718,7 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 			list.GetInfo(mItem.UrlString);
 
 			listViewTsunami.Items.Clear();
-			if(listViewTsunami.Font != null)
+			if(listViewTsunami.Font != this.Font)
 				listViewTsunami.Font.Dispose();
 			listViewTsunami.Font = new Font(FontFamily.GenericMonospace, (float)configFile.FontSize, FontStyle.Regular);
 			foreach(Tsunami eq in list)

@@ -295,9 +295,17 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
         public override void SetTimeMenu(Menu menu, System.EventHandler eh)
         {
             base.SetTimeMenu(menu, eh);
-            // Index 6 is the 12:00 entry whatever the hour. GetDefaultTimeCommand is not
-            // overridden here, so it returns null.
+            // Index 6 is the 12:00 entry whatever the hour.
             menu.MenuItems[6].Checked = true;         // 今現在時刻のチェック
+        }
+
+        /// <summary>
+        /// 現在時刻送信コマンド
+        /// </summary>
+        /// <returns></returns>
+        public override string GetDefaultTimeCommand()
+        {
+            return timeList[6].TimeCommand;
         }
     }
 

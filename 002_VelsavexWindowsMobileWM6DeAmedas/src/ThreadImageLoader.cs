@@ -76,14 +76,15 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
                 // 読み込み中はキャッシュが書かれちゃうので、
                 // キャッシュがない場合のみ読み込み
 
+                WebRequest myreq = null;
                 try
                 {
                     active = true;
-                    progressBar.Invoke(new DelegProgressBar(formMain.SetProgress), 0, 100, true);
+                    formMain.Invoke(new DelegProgressBar(formMain.SetProgress), 0, 100, true);
 
                     // The target directory is created even when saving is off, because the file
                     // name is also needed for display.
-                    WebRequest myreq = WebRequest.Create(urlAmedas.ToString());
+                    myreq = WebRequest.Create(urlAmedas.ToString());
                     string filename = CreateDirectory(urlAmedas);
                     myreq.Timeout = 60000;
                     myreq.Credentials = CredentialCache.DefaultCredentials;
@@ -116,7 +117,7 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
                                 break;
                             }
 
-                            progressBar.Invoke(
+                            formMain.Invoke(
                                 new DelegProgressBar(formMain.SetProgress), pos, totalCount, true);
                         }
 
@@ -173,9 +174,12 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
                 }
                 finally
                 {
+                    // A request stopped before its response came would otherwise keep its
+                    // connection, and later downloads would wait for it.
+                    if (myreq != null) myreq.Abort();
                     // Always hides the progress bar, whatever the outcome, including after an
                     // abort.
-                    progressBar.Invoke(new DelegProgressBar(formMain.SetProgress), 0, 0, false);
+                    formMain.Invoke(new DelegProgressBar(formMain.SetProgress), 0, 0, false);
                     active = false;
                 }
             }
