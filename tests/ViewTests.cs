@@ -51,6 +51,31 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas.Tests
             });
         }
 
+        [Fact]
+        public void MapMenuCopiesTheShownMap()
+        {
+            Ui.Run(() =>
+            {
+                FormMain form = Ui.Start();
+                ContextMenu menu = Ui.Picture(form).ContextMenu;
+                Assert.Equal(new[] { "Copy", "場所を指定して保存" }, menu.MenuItems.Cast<MenuItem>().Select(m => m.Text));
+                Clipboard.Clear();
+                menu.MenuItems[0].PerformClick();
+                Assert.Equal(new Size(640, 480), ClipboardImage().Size);
+            });
+        }
+
+        /// <summary>
+        /// Mono's X11 clipboard keeps a copied image on the owner's side, where Clipboard.GetImage
+        /// does not reach it.
+        /// </summary>
+        static Image ClipboardImage()
+        {
+            Type x11 = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUIX11");
+            object data = x11.GetField("Clipboard", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            return (Image)data.GetType().GetField("image_source", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(data);
+        }
+
         [Theory]
         [InlineData(typeof(TimeListNormal), 12, 0, @"^\d{10}00-00$")]
         [InlineData(typeof(TimeListPrec), 30, 6, @"^\d{10}00-00$")]

@@ -296,6 +296,7 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 			// 
 			// pictureBoxWeb1
 			// 
+			this.pictureBoxWeb1.ContextMenu = this.contextMenuPicBox;
 			this.pictureBoxWeb1.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.pictureBoxWeb1.FileName = null;
 			this.pictureBoxWeb1.Location = new System.Drawing.Point(0, 0);
