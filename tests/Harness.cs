@@ -25,6 +25,8 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas.Tests
         static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
         public static readonly StubServer Server = new StubServer(0);
         public static readonly string AppDirectory = ConfigFile.GetCurrentDirectory();
+        /// <summary>How the stand-in logs a GET of the weather site.</summary>
+        public const string Site = "GET http://www.jma.go.jp/jp/";
 
         static Ui()
         {

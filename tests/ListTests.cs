@@ -7,8 +7,6 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas.Tests
 {
     public class ListTests
     {
-        const string Site = "GET http://www.jma.go.jp/jp/";
-
         static string[] Row(ListView list, int index)
         {
             return list.Items[index].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray();
@@ -29,11 +27,11 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas.Tests
                 Assert.False(Ui.Picture(form).Visible);
                 Assert.Equal(new[] { "１８日１１時５０分", "１８日１１時４８分頃", "淡路島付近", "Ｍ４．１", "震度３",
                     "http://www.jma.go.jp/jp/quake/images/japan/2042354.png" }, Row(list, 0));
-                Assert.Equal(Site + "quake/images/japan/2042354.png", Ui.Load(form, () => list.Items[0].Selected = true));
+                Assert.Equal(Ui.Site + "quake/images/japan/2042354.png", Ui.Load(form, () => list.Items[0].Selected = true));
                 Assert.True(Ui.Picture(form).Visible);
 
                 quakes.MenuItems[4].PerformClick();
-                Assert.Equal(Site + "quake/images/foreign/2080202.png", Ui.Load(form, () => list.Items[1].Selected = true));
+                Assert.Equal(Ui.Site + "quake/images/foreign/2080202.png", Ui.Load(form, () => list.Items[1].Selected = true));
             });
         }
 
@@ -51,7 +49,7 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas.Tests
                 Assert.StartsWith("2008年07月26日03時10分気象庁発表", row[0]);
                 Assert.Equal("M6．7", row[2]);
                 Assert.Equal("http://www.jma.go.jp/jp/tsunami/images/381513.png", row[3]);
-                Assert.Equal(Site + "tsunami/images/381513.png", Ui.Load(form, () => list.Items[1].Selected = true));
+                Assert.Equal(Ui.Site + "tsunami/images/381513.png", Ui.Load(form, () => list.Items[1].Selected = true));
             });
         }
 
@@ -75,7 +73,7 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas.Tests
                 {
                     File.Move(page + ".away", page);
                 }
-                Assert.Equal(Site + "typh/images/wide/all-00.png", Ui.Load(form, Ui.Item(form, "種類", "台風").PerformClick));
+                Assert.Equal(Ui.Site + "typh/images/wide/all-00.png", Ui.Load(form, Ui.Item(form, "種類", "台風").PerformClick));
             });
         }
     }

@@ -7,15 +7,13 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas.Tests
 {
     public class MapTests
     {
-        const string Site = "GET http://www.jma.go.jp/jp/";
-
         [Fact]
         public void StartShowsTheDefaultMapWithMenusBuilt()
         {
             Ui.Run(() =>
             {
                 FormMain form = Ui.Start();
-                Assert.Equal(Site + "yoho/images/g1/000_telop_today.png", Ui.Requests().Last());
+                Assert.Equal(Ui.Site + "yoho/images/g1/000_telop_today.png", Ui.Requests().Last());
                 Assert.Equal(new System.Drawing.Size(640, 480), Ui.Picture(form).original.Size);
                 Ui.AssertShown(Ui.Picture(form));
                 Assert.Equal(12, Ui.Item(form, "種類").MenuItems.Count);
@@ -40,13 +38,13 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas.Tests
                 Assert.Equal(urls.Count, urls.Values.Distinct().Count());
                 Assert.DoesNotContain(urls.Values, u => u.EndsWith("/.png"));
                 // Region and time, time only, region only, neither.
-                Assert.Matches("^" + Site + @"amedas/imgs/temp/206/\d{12}-00\.png$", urls["気温"]);
-                Assert.Matches("^" + Site + @"gms/imgs_c/0/infrared/1/\d{12}-00\.png$", urls["気象衛星/日本/赤外線"]);
-                Assert.Equal(Site + "warn/imgs/206/02.png", urls["警報/大雨"]);
-                Assert.Equal(Site + "typh/images/wide/all-00.png", urls["台風"]);
-                Assert.Matches("^" + Site + @"radnowc/imgs/radar/206/\d{12}-00\.png$", urls["レーダー・ナウキャスト・降水"]);
-                Assert.Matches("^" + Site + @"radnowc/imgs/thunder/206/", urls["レーダー・ナウキャスト・雷"]);
-                Assert.Matches("^" + Site + @"uv/imgs/uv_color/forecast/206/\d{12}-06\.png$", urls["予測：今日・明日の紫外線"]);
+                Assert.Matches("^" + Ui.Site + @"amedas/imgs/temp/206/\d{12}-00\.png$", urls["気温"]);
+                Assert.Matches("^" + Ui.Site + @"gms/imgs_c/0/infrared/1/\d{12}-00\.png$", urls["気象衛星/日本/赤外線"]);
+                Assert.Equal(Ui.Site + "warn/imgs/206/02.png", urls["警報/大雨"]);
+                Assert.Equal(Ui.Site + "typh/images/wide/all-00.png", urls["台風"]);
+                Assert.Matches("^" + Ui.Site + @"radnowc/imgs/radar/206/\d{12}-00\.png$", urls["レーダー・ナウキャスト・降水"]);
+                Assert.Matches("^" + Ui.Site + @"radnowc/imgs/thunder/206/", urls["レーダー・ナウキャスト・雷"]);
+                Assert.Matches("^" + Ui.Site + @"uv/imgs/uv_color/forecast/206/\d{12}-06\.png$", urls["予測：今日・明日の紫外線"]);
             });
         }
 
@@ -65,7 +63,7 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas.Tests
             Ui.Run(() =>
             {
                 FormMain form = Ui.Start();
-                Assert.Equal(Site + "yoho/images/g1/211_telop_today.png", Ui.Load(form, () => Ui.Item(form, "メニュー", "地方", "近畿地方").PerformClick()));
+                Assert.Equal(Ui.Site + "yoho/images/g1/211_telop_today.png", Ui.Load(form, () => Ui.Item(form, "メニュー", "地方", "近畿地方").PerformClick()));
                 Assert.True(Ui.Item(form, "メニュー", "地方", "近畿地方").Checked);
                 Assert.False(Ui.Item(form, "メニュー", "地方", "全国").Checked);
             });
@@ -79,16 +77,16 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas.Tests
                 FormMain form = Ui.Start();
                 Ui.Load(form, Ui.Item(form, "種類", "アメダス", "降水量").PerformClick);
                 var time = (MenuItemTime)Ui.Item(form, "メニュー", "時間").MenuItems[3];
-                Assert.Equal(Site + "amedas/imgs/rain/000/" + time.TimeCommand + ".png", Ui.Load(form, time.PerformClick));
+                Assert.Equal(Ui.Site + "amedas/imgs/rain/000/" + time.TimeCommand + ".png", Ui.Load(form, time.PerformClick));
                 Assert.True(time.Checked);
 
                 Ui.Load(form, Ui.Item(form, "種類", "レーダー・ナウキャスト", "レーダー・ナウキャスト・降水").PerformClick);
                 Menu times = Ui.Item(form, "メニュー", "時間");
                 var forecast = (MenuItemTime)times.MenuItems[0];
                 Assert.EndsWith("(予想)", forecast.Text);
-                Assert.Equal(Site + "radnowc/imgs/nowcast/000/" + forecast.TimeCommand + ".png", Ui.Load(form, forecast.PerformClick));
+                Assert.Equal(Ui.Site + "radnowc/imgs/nowcast/000/" + forecast.TimeCommand + ".png", Ui.Load(form, forecast.PerformClick));
                 var observed = (MenuItemTime)times.MenuItems[8];
-                Assert.Equal(Site + "radnowc/imgs/radar/000/" + observed.TimeCommand + ".png", Ui.Load(form, observed.PerformClick));
+                Assert.Equal(Ui.Site + "radnowc/imgs/radar/000/" + observed.TimeCommand + ".png", Ui.Load(form, observed.PerformClick));
             });
         }
 
