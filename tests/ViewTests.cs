@@ -48,6 +48,11 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas.Tests
                 Call(picture, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 120, 100, 0));
                 Ui.WaitFor(() => Field<int>(picture, "sx") == 3, "drag");
                 Ui.AssertShown(picture);
+
+                // A fixed zoom magnifies by its own factor: at 200% half the map fills the map's size.
+                picture.ScaleImage(PictureBoxWeb.EnumScale.p200);
+                Assert.Equal(new[] { 320, 640 }, new[] { Field<int>(picture, "sWidth"), Field<int>(picture, "destWidth") });
+                Ui.AssertShown(picture);
             });
         }
 

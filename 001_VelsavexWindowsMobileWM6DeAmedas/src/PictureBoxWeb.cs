@@ -88,10 +88,11 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 
         private void CalcDestination()
         {
-            // Derived from the whole image, not the source window. OnPaint centres it, so it may
-            // be larger than the control and start at negative coordinates.
-            destWidth = (int)(original.Width * s);
-            destHeight = (int)(original.Height * s);
+            // The source window magnified by s; for the fit and fixed percentages the window is
+            // the whole image. OnPaint centres it, so it may be larger than the control and start
+            // at negative coordinates.
+            destWidth = (int)(sWidth * s);
+            destHeight = (int)(sHeight * s);
         }
 
         public float GetScale(EnumScale eScale)
