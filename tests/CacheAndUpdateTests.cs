@@ -24,6 +24,14 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas.Tests
                 Assert.Null(Ui.Load(form, Ui.Item(form, "種類", "アメダス", "気温").PerformClick));
                 Assert.Equal("", Ui.Picture(form).FileName);
 
+                // A saved file that does not decode is reported, and the program goes on.
+                File.WriteAllText(old, "not a map");
+                string error = null;
+                Ui.OnDialog(dialog => { error = dialog.Text; Ui.Answer(dialog, DialogResult.OK); });
+                Ui.Item(form, "種類", "アメダス", "気温").PerformClick();
+                Ui.WaitFor(() => error != null, "error");
+                Assert.Equal("エラー", error);
+
                 string fresh = Saved(Ui.Load(form, Ui.Item(form, "種類", "アメダス", "降水量").PerformClick));
                 File.SetLastWriteTime(old, DateTime.Now.AddMinutes(-2));
                 Ui.Item(form, "メニュー", "古い画像を削除").PerformClick();

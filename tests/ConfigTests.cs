@@ -85,6 +85,20 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas.Tests
         }
 
         [Fact]
+        public void ASavedTypeThatNoMenuHasStartsOnTheForecastMap()
+        {
+            Ui.Run(() =>
+            {
+                foreach (string type in new[] { "地震情報（旧）", "アメダス（旧）" })
+                {
+                    new ConfigFile().WriteConfigFile(type, "全国", false, 6);
+                    Ui.Start().Dispose();
+                    Assert.Equal(Ui.Site + "yoho/images/g1/000_telop_today.png", Ui.Requests().Last());
+                }
+            });
+        }
+
+        [Fact]
         public void AboutShowsNameAndVersion()
         {
             Ui.Run(() =>

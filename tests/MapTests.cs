@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -80,13 +81,18 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas.Tests
                 Assert.Equal(Ui.Site + "amedas/imgs/rain/000/" + time.TimeCommand + ".png", Ui.Load(form, time.PerformClick));
                 Assert.True(time.Checked);
 
+                // Opening the main menu rebuilds the time list; the chosen time stays for a region change.
+                typeof(MenuItem).GetMethod("OnPopup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Ui.Item(form, "メニュー"), new object[] { System.EventArgs.Empty });
+                Assert.Equal(Ui.Site + "amedas/imgs/rain/206/" + time.TimeCommand + ".png", Ui.Load(form, Ui.Item(form, "メニュー", "地方", "関東地方").PerformClick));
+                Assert.True(Ui.Item(form, "メニュー", "時間").MenuItems[3].Checked);
+
                 Ui.Load(form, Ui.Item(form, "種類", "レーダー・ナウキャスト", "レーダー・ナウキャスト・降水").PerformClick);
                 Menu times = Ui.Item(form, "メニュー", "時間");
                 var forecast = (MenuItemTime)times.MenuItems[0];
                 Assert.EndsWith("(予想)", forecast.Text);
-                Assert.Equal(Ui.Site + "radnowc/imgs/nowcast/000/" + forecast.TimeCommand + ".png", Ui.Load(form, forecast.PerformClick));
+                Assert.Equal(Ui.Site + "radnowc/imgs/nowcast/206/" + forecast.TimeCommand + ".png", Ui.Load(form, forecast.PerformClick));
                 var observed = (MenuItemTime)times.MenuItems[8];
-                Assert.Equal(Ui.Site + "radnowc/imgs/radar/000/" + observed.TimeCommand + ".png", Ui.Load(form, observed.PerformClick));
+                Assert.Equal(Ui.Site + "radnowc/imgs/radar/206/" + observed.TimeCommand + ".png", Ui.Load(form, observed.PerformClick));
             });
         }
 

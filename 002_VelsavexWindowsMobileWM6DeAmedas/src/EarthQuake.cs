@@ -21,7 +21,7 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 		private string location;
 
 		private Regex regAnnounce = new Regex("(?<=.html>).*分(?=</a>)");
-		private Regex regUrl = new Regex("[0-9]+.html");
+		private Regex regUrl = new Regex("[0-9_]+\\.html");
 		private Regex regTime = new Regex("[　０-９]+日[０-９]+時[０-９]+分頃");
 		private Regex regShindo = new Regex("震度[０-９]");
 		private Regex regMagnitude = new Regex("Ｍ[０-９][．]?[０-９]?");

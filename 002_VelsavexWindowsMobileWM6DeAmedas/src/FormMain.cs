@@ -364,7 +364,7 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 			{
 				mi.Checked = true;
 				// If the saved type name matches no leaf item, selectedTypeMenu stays at the first
-				// type item set by CreateMenuForType.
+				// map item set by CreateMenuForType.
 				selectedTypeMenu = (MenuItemType)mi;
 				UpdateTimeMenu();
 				if(mi.Text.EndsWith("降水"))
@@ -384,12 +384,12 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 				locationCode = ((MenuItemLocation)miLocation).LocationCode;
 			}
 
-			// The view is picked from the saved type name's prefix, not from the matched menu
-			// item.
-			if(configFile.TypeName.StartsWith("地震"))
-				ShowEarthQuakeListView((MenuItemType)mi);
-			else if(configFile.TypeName.StartsWith("津波"))
-				ShowTsunamiListView((MenuItemType)mi);
+			// The view is picked from the saved type name's prefix once a menu item matched it.
+			// A list opens as from its menu, which reports a failed fetch.
+			if(mi != null && configFile.TypeName.StartsWith("地震"))
+				menuItemEarthQuake_Click(mi, EventArgs.Empty);
+			else if(mi != null && configFile.TypeName.StartsWith("津波"))
+				menuItemTsunami_Click(mi, EventArgs.Empty);
 			else
 				ShowAmedas();
 		}
@@ -439,7 +439,7 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 			mt.SetAmedasMenu(this.menuItemType, new System.EventHandler(this.menuItemType_Click));
 			mt.SetEarthQuakeMenu(this.menuItemType, new System.EventHandler(this.menuItemEarthQuake_Click));
 			mt.SetTsunamiMenu(this.menuItemType, new System.EventHandler(this.menuItemTsunami_Click));
-			selectedTypeMenu = this.menuItemType.MenuItems[0];
+			selectedTypeMenu = this.menuItemType.MenuItems[0].MenuItems[0];
 		}
 
 		private void menuItemLocationEvent(object sender, System.EventArgs e)
@@ -472,8 +472,17 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 		private void menuItemMenuMain_Popup(object sender, System.EventArgs e)
 		{
 			// The time list is rebuilt each time the main menu opens, so its entries follow the
-			// current time.
+			// current time. A chosen time that is still listed stays chosen.
+			string timeCommand = currentTimeCommand;
 			UpdateTimeMenu();
+			foreach(MenuItemTime mit in this.menuItemTimeMain.MenuItems)
+			{
+				if(mit.TimeCommand != timeCommand)
+					continue;
+				ClearMenuCheck(this.menuItemTimeMain);
+				mit.Checked = true;
+				currentTimeCommand = timeCommand;
+			}
 		}
 
 		private void ShowAmedas()
@@ -593,12 +602,14 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 		{
 			FormAbout f = new FormAbout();
 			f.ShowDialog();
+			f.Dispose();
 		}
 
 		private void menuItemConfig_Click(object sender, System.EventArgs e)
 		{
 			FormConfig f = new FormConfig(menuItemLocation, menuItemType, configFile);
 			f.ShowDialog();
+			f.Dispose();
 		}
 
 		/// <summary>
@@ -781,6 +792,7 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 		private void EnableListViewTsunami()
 		{
 			this.pictureBoxWeb1.Hide();
+			this.listViewEarthQuake.Hide();
 			this.listViewTsunami.Show();
 			this.listViewTsunami.Focus();
 		}
@@ -821,7 +833,10 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 			// This local name hides the field of the same name.
 			string currentDirectory = ConfigFile.GetCurrentDirectory() + @"\";
 			if(System.IO.Directory.Exists(currentDirectory + @"jp")==false)
+			{
+				Cursor.Current = System.Windows.Forms.Cursors.Default;
 				return;
+			}
 
 			DirectoryInfo di = new DirectoryInfo(currentDirectory + @"jp" );
 			remove(di);

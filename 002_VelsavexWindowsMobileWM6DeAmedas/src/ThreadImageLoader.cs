@@ -61,15 +61,22 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
             }
 
             // A cache hit skips the network and leaves the progress bar and the active flag
-            // unchanged.
+            // unchanged. A saved file that does not decode is reported like a failed download.
             if (IsCacheExists(urlAmedas))
             {
-                // キャッシュがあればキャッシュから読み込み
-                Bitmap b = new Bitmap(GetAbsoluteFilePath(urlAmedas));
-                // The cached image is shown with an empty file name, while a fresh download passes
-                // the file name.
-                picBox.Invoke(new DelegSetImage(picBox.SetImage), "", b);
-                picBox.Invoke(new DelegScale(picBox.ScaleImage), PictureBoxWeb.EnumScale.None);
+                try
+                {
+                    // キャッシュがあればキャッシュから読み込み
+                    Bitmap b = new Bitmap(GetAbsoluteFilePath(urlAmedas));
+                    // The cached image is shown with an empty file name, while a fresh download passes
+                    // the file name.
+                    picBox.Invoke(new DelegSetImage(picBox.SetImage), "", b);
+                    picBox.Invoke(new DelegScale(picBox.ScaleImage), PictureBoxWeb.EnumScale.None);
+                }
+                catch (Exception e)
+                {
+                    picBox.Invoke(new DelegShowMessage(ShowExceptionMessage), "エラー", e.Message);
+                }
             }
             else
             {

@@ -27,10 +27,10 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 		private string url;
 		private string location;
 
-		private Regex regAnnounce = new Regex("(?<=>).*年.*月.*日.*時.*分.*(?=</)");
-		private Regex regUrl = new Regex("(?<=a href=).*html(?=>)");
-		private Regex regMagnitude = new Regex("M[0-9][．]?[0-9]?");
-		private Regex regLocation = new Regex("(?<=area.*html>).*(?=(&nbsp;){3})");
+		private Regex regAnnounce = new Regex("(?<=>).*?年.*?月.*?日.*?時.*?(?=</)");
+		private Regex regUrl = new Regex("(?<=a href=\").*html(?=\">)");
+		private Regex regMagnitude = new Regex("M[0-9][．.]?[0-9]?");
+		private Regex regLocation = new Regex("(?<=area.*html\">).*(?=</a>)");
 
 		public Tsunami(string basePage, string line)
 		{
@@ -43,9 +43,10 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 			this.url = regUrl.Match(line).ToString();
 			this.url = @"http://www.jma.go.jp/jp/tsunami/" + this.url;	//<a href>タグから開く
 
+			string page = this.url;
 			this.url = GetPictureUrl(this.url);
 
-			this.url = this.url.Replace("../", @"http://www.jma.go.jp/jp/tsunami/");	//全URL
+			this.url = new Uri(new Uri(page), this.url).ToString();	//全URL（絵図のページから）
 		}
 
 		public string GetPictureUrl(string url)
