@@ -51,7 +51,7 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 		private MenuItem selectedTypeMenu;
 		private ConfigFile configFile = new ConfigFile();
 		private ThreadImageLoader loadImageThread;
-		private MenuTimeHander menuTypeHander = new MenuTimeHander();
+		private MenuTimeHander menuTimeHander = new MenuTimeHander();
 
 		private int mouseDownX;
 		private int mouseDownY;
@@ -435,7 +435,7 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 
 		private void CreateMenuForType()
 		{
-			MenuForType mt = new MenuForType(menuTypeHander);
+			MenuForType mt = new MenuForType(menuTimeHander);
 			mt.SetAmedasMenu(this.menuItemType, new System.EventHandler(this.menuItemType_Click));
 			mt.SetEarthQuakeMenu(this.menuItemType, new System.EventHandler(this.menuItemEarthQuake_Click));
 			mt.SetTsunamiMenu(this.menuItemType, new System.EventHandler(this.menuItemTsunami_Click));
@@ -733,8 +733,8 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 			if(listViewTsunami.Font != this.Font)
 				listViewTsunami.Font.Dispose();
 			listViewTsunami.Font = new Font(FontFamily.GenericMonospace, (float)configFile.FontSize, FontStyle.Regular);
-			foreach(Tsunami eq in list)
-				listViewTsunami.Items.Add(new ListViewItem(eq.Get()));
+			foreach(Tsunami tsunami in list)
+				listViewTsunami.Items.Add(new ListViewItem(tsunami.Get()));
 			
 			EnableListViewTsunami();
 		}
@@ -830,15 +830,14 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 		private void menuItemCleanup_Click(object sender, System.EventArgs e)
 		{
 			Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
-			// This local name hides the field of the same name.
-			string currentDirectory = ConfigFile.GetCurrentDirectory() + @"\";
-			if(System.IO.Directory.Exists(currentDirectory + @"jp")==false)
+			string directory = ConfigFile.GetCurrentDirectory() + @"\";
+			if(System.IO.Directory.Exists(directory + @"jp")==false)
 			{
 				Cursor.Current = System.Windows.Forms.Cursors.Default;
 				return;
 			}
 
-			DirectoryInfo di = new DirectoryInfo(currentDirectory + @"jp" );
+			DirectoryInfo di = new DirectoryInfo(directory + @"jp" );
 			remove(di);
 
 			Cursor.Current = System.Windows.Forms.Cursors.Default;
@@ -862,10 +861,10 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 					fi.Delete() ;
 				}
 			}
-			// Directoryには、ディレクトリ内にあるディレクトリを配列で格納する。
-			DirectoryInfo[] Directory = di.GetDirectories() ;
+			// directoriesには、ディレクトリ内にあるディレクトリを配列で格納する。
+			DirectoryInfo[] directories = di.GetDirectories() ;
 			
-			foreach (DirectoryInfo de in Directory) 
+			foreach (DirectoryInfo de in directories) 
 			{
 				// ディレクトリを与えて、removeメソッドから再帰的に呼ぶ。
 				remove(de) ;
@@ -886,9 +885,9 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 
 				com.velsavex.Update update = new com.velsavex.Update();
 				
-				bool b = update.IsLatest("WM6DeAmedas", version);
+				bool isLatest = update.IsLatest("WM6DeAmedas", version);
 				string latest = update.LatestVersion("WM6DeAmedas");
-				if(b == true)
+				if(isLatest == true)
 				{
 					MessageBox.Show("最新のバージョン Ver." + latest + " です。", "Version");
 				}

@@ -18,9 +18,9 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 			WebRequest request = WebRequest.Create(url);
 			using (WebResponse response = request.GetResponse())
 			{
-				using (System.IO.Stream imgReader = response.GetResponseStream())
+				using (System.IO.Stream htmlStream = response.GetResponseStream())
 				{
-					using (StreamReader sr = new StreamReader(imgReader, Encoding.GetEncoding("Shift_JIS")))
+					using (StreamReader sr = new StreamReader(htmlStream, Encoding.GetEncoding("Shift_JIS")))
 					{
 						string html = sr.ReadToEnd();
 
@@ -29,8 +29,8 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 
 						foreach (Match match in mc)
 						{
-							EarthQuake tsunami = new EarthQuake(url, match.ToString());
-							this.Add(tsunami);
+							EarthQuake earthQuake = new EarthQuake(url, match.ToString());
+							this.Add(earthQuake);
 						}
 					}
 				}

@@ -57,9 +57,9 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 			request.Timeout = 60000;
 			using (WebResponse response = request.GetResponse())
 			{
-				using (System.IO.Stream imgReader = response.GetResponseStream())
+				using (System.IO.Stream htmlStream = response.GetResponseStream())
 				{
-					using (StreamReader sr = new StreamReader(imgReader, Encoding.GetEncoding("Shift_JIS")))
+					using (StreamReader sr = new StreamReader(htmlStream, Encoding.GetEncoding("Shift_JIS")))
 					{
 						string html = sr.ReadToEnd();
 
