@@ -66,17 +66,13 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 		//国内地震情報を取得
 		private string GetMapJapan(string url)
 		{
-			string temp = url.Replace("html", "png");	//html -> png
-			string temp2 = temp.Replace("jp/quake/", "jp/quake/images/japan/");
-			return temp2;
+			return url.Replace("html", "png").Replace("jp/quake/", "jp/quake/images/japan/");	//html -> png
 		}
 
 		//海外地震情報を取得
 		private string GetMapForeign(string url)
 		{
-			string temp = url.Replace("html", "png");	//html -> png
-			string temp2 = temp.Replace("jp/quake/", "jp/quake/images/foreign/");
-			return temp2;
+			return url.Replace("html", "png").Replace("jp/quake/", "jp/quake/images/foreign/");	//html -> png
 		}
 	}
 }

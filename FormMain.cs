@@ -48,7 +48,7 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 		private string nowCastCommand = "";
 		private PictureBoxWeb.EnumScale eScale;
 		private string currentDirectory;
-		private MenuItem selectedTypeMenu;
+		private MenuItemType selectedTypeMenu;
 		private ConfigFile configFile = new ConfigFile();
 		private ThreadImageLoader loadImageThread;
 		private MenuTimeHander menuTimeHander = new MenuTimeHander();
@@ -374,8 +374,8 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 				else if(mi.Text.EndsWith("竜巻"))
 					nowCastCommand = "tornado";
 			}
-			this.menuItemLocation.Enabled = ((MenuItemType)selectedTypeMenu).LocationMenu;
-			this.menuItemTimeMain.Enabled = ((MenuItemType)selectedTypeMenu).TimeMenu;
+			this.menuItemLocation.Enabled = selectedTypeMenu.LocationMenu;
+			this.menuItemTimeMain.Enabled = selectedTypeMenu.TimeMenu;
 
 			MenuItem miLocation = FindMenu(menuItemLocation, configFile.LocationName);
 			if(miLocation != null)
@@ -397,11 +397,11 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 		private void UpdateTimeMenu()
 		{
 			// Types without a time list leave the time menu and currentTimeCommand unchanged.
-			if(((MenuItemType)selectedTypeMenu).TimeList == null)
+			if(selectedTypeMenu.TimeList == null)
 				return;
-			((MenuItemType)selectedTypeMenu).TimeList.Update();
-			((MenuItemType)selectedTypeMenu).TimeList.SetTimeMenu(this.menuItemTimeMain, new System.EventHandler(this.menuItemTimeEvent));
-			currentTimeCommand = ((MenuItemType)selectedTypeMenu).TimeList.GetDefaultTimeCommand();
+			selectedTypeMenu.TimeList.Update();
+			selectedTypeMenu.TimeList.SetTimeMenu(this.menuItemTimeMain, new System.EventHandler(this.menuItemTimeEvent));
+			currentTimeCommand = selectedTypeMenu.TimeList.GetDefaultTimeCommand();
 		}
 
 		public void menuItemType_Click(object sender, System.EventArgs e)
@@ -439,7 +439,7 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 			mt.SetAmedasMenu(this.menuItemType, new System.EventHandler(this.menuItemType_Click));
 			mt.SetEarthQuakeMenu(this.menuItemType, new System.EventHandler(this.menuItemEarthQuake_Click));
 			mt.SetTsunamiMenu(this.menuItemType, new System.EventHandler(this.menuItemTsunami_Click));
-			selectedTypeMenu = this.menuItemType.MenuItems[0].MenuItems[0];
+			selectedTypeMenu = (MenuItemType)this.menuItemType.MenuItems[0].MenuItems[0];
 		}
 
 		private void menuItemLocationEvent(object sender, System.EventArgs e)
@@ -525,24 +525,24 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 		{
 			Uri url = null;
 			
-			bool location = ((MenuItemType)selectedTypeMenu).LocationMenu;
-			bool time = ((MenuItemType)selectedTypeMenu).TimeMenu;
-			string target = ((MenuItemType)selectedTypeMenu).UrlString;
+			bool location = selectedTypeMenu.LocationMenu;
+			bool time = selectedTypeMenu.TimeMenu;
+			string target = selectedTypeMenu.UrlString;
 
 			// The "radnowc" URL takes three placeholders in this order: location, time, nowcast
 			// command. The other forms take only the arguments their flags allow, and
 			// String.Format throws FormatException if the template has more placeholders than
 			// arguments.
 			if(target.IndexOf("radnowc") >= 0)
-				url = new Uri(String.Format((string)target, locationCode, currentTimeCommand, nowCastCommand));
+				url = new Uri(String.Format(target, locationCode, currentTimeCommand, nowCastCommand));
 			else if(location && time)
-				url = new Uri(String.Format((string)target, locationCode, currentTimeCommand));
+				url = new Uri(String.Format(target, locationCode, currentTimeCommand));
 			else if(location && !time)
-				url = new Uri(String.Format((string)target, locationCode));
+				url = new Uri(String.Format(target, locationCode));
 			else if(!location && time)
-				url = new Uri(String.Format((string)target, currentTimeCommand));
+				url = new Uri(String.Format(target, currentTimeCommand));
 			else if(!location && !time)
-				url = new Uri(String.Format((string)target, new object[0]));
+				url = new Uri(String.Format(target, new object[0]));
 
 			return url;
 		}
@@ -877,11 +877,9 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 			{
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 
-				System.Reflection.Assembly myAssembly;
-				myAssembly = System.Reflection.Assembly.GetExecutingAssembly();
 				// The running assembly's version is what the service compares against the latest
 				// release.
-				string version = myAssembly.GetName().Version.ToString();
+				string version = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
 
 				com.velsavex.Update update = new com.velsavex.Update();
 				
@@ -940,7 +938,7 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 			// advanced origin.
 			int dx = mouseDeltaX / 4;
 			int dy = mouseDeltaY / 4;
-			if(System.Math.Abs(dx) == 0 && System.Math.Abs(dy) == 0)
+			if(dx == 0 && dy == 0)
 			{
 				timer1.Enabled = false;
 				return;

@@ -30,7 +30,7 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
 			this.timeMenu = time;
 			this.urlString = urlStr;
 			this.timeList = tList;
-			this.Click += new EventHandler(eh.Invoke);
+			this.Click += new EventHandler(eh);
 		}
 	}
 }

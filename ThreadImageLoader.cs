@@ -147,9 +147,8 @@ namespace Velsavex.WindowsMobile.WM6DeAmedas
                     }
 
                     FileInfo fileInfo = new FileInfo(filename);
-                    String afterfilename = fileInfo.Name;
 
-                    picBox.Invoke(new DelegSetImage(picBox.SetImage), afterfilename, bmp);
+                    picBox.Invoke(new DelegSetImage(picBox.SetImage), fileInfo.Name, bmp);
                     picBox.Invoke(new DelegScale(picBox.ScaleImage), PictureBoxWeb.EnumScale.None);
                 }
                 catch (System.Net.WebException we)
